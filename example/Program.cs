@@ -20,8 +20,9 @@ namespace Example
                 registryKey.SetValue("QPangNL.main", Path.GetFullPath(args[0]));
             }
 
-            Console.WriteLine($"Install folder: {AppSettings.InstallationDirectory ?? "(none registered)"}");
-            if (AppSettings.InstallationDirectory is null)
+            string installationDirectory = AppSettings.InstallationDirectory;
+            Console.WriteLine($"Install folder: {installationDirectory ?? "(none registered)"}");
+            if (installationDirectory is null)
             {
                 return;
             }
