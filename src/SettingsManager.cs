@@ -29,7 +29,7 @@ namespace NorsaVik.Settings
             catch
             {
                 // Instance may still be null here, so this writes defaults; a failed write leaves
-                // the old file and rethrows on reread.
+                // the old file and throws.
                 CreateOrSaveSettingsFile();
 
                 if (File.Exists(SettingsFilePath))
@@ -51,7 +51,7 @@ namespace NorsaVik.Settings
 
         /// <summary>
         /// Creates default Instance if none, clears read-only so the write can succeed, and
-        /// swallows write errors silently.
+        /// throws when the write fails.
         /// </summary>
         private static void CreateOrSaveSettingsFile()
         {
@@ -75,11 +75,7 @@ namespace NorsaVik.Settings
 
             Directory.CreateDirectory(SettingsFolderPath);
 
-            try
-            {
-                File.WriteAllText(SettingsFilePath, contents);
-            }
-            catch (Exception) { }
+            File.WriteAllText(SettingsFilePath, contents);
         }
     }
 }

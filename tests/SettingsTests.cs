@@ -94,6 +94,17 @@ namespace NorsaVik.Settings.Tests
         }
 
         [Fact]
+        public void Save_FileOpenElsewhere_Throws()
+        {
+            GameSettings.Load();
+
+            using (File.Open(SettingsFile, FileMode.Open, FileAccess.Read, FileShare.None))
+            {
+                Assert.ThrowsAny<IOException>(() => GameSettings.Save());
+            }
+        }
+
+        [Fact]
         public void Save_ReadOnlyFile_IsMadeWritableAndOverwritten()
         {
             GameSettings.Load();
