@@ -57,8 +57,7 @@ namespace NorsaVik.Settings
         {
             if (Instance is null)
             {
-                T obj = new T();
-                Instance = obj;
+                Instance = new T();
             }
 
             var options = new JsonSerializerOptions
